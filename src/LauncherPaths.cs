@@ -8,6 +8,10 @@ namespace W3Launcher
 	{
 		public static readonly string CompanyName = "zenriNo";
 		public static readonly string GameName = "Mafia II Definitive Edition";
+		/// <summary>
+		/// The game's executable, in the launcher's own folder.
+		/// </summary>
+		public static readonly string GameExecutableName = "Game.exe";
 
 		public static string GetAppDataDirectoryForGame()
 		{
@@ -23,6 +27,12 @@ namespace W3Launcher
 		{
 			return Path.Combine(
 				GetAppDataDirectoryForGame(), "Saves", "videoconfig.cfg");
+		}
+
+		public static string GetMiscLauncherConfigPath()
+		{
+			return Path.Combine(
+				GetAppDataDirectoryForGame(), "Saves", "launcherconfig.cfg");
 		}
 
 		public static string GetVideoProfilePath()

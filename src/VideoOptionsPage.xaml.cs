@@ -8,6 +8,7 @@ using System.Windows.Media.Animation;
 using System.Windows.Navigation;
 using System.Linq;
 using W3Launcher.Specs;
+using Shared.Win32;
 
 namespace W3Launcher
 {
@@ -98,6 +99,7 @@ namespace W3Launcher
             AddAnisotropicFilteringOption(anisotropicValues);
             AddShadowQualityOption(qualityValues);
             AddGeometryDetailOption(qualityValues);
+            AddApexOption(qualityValues);
             AddAmbientOcclusionOption();
             AddVignetteOption();
             AddChromaticAberrationOption();
