@@ -61,9 +61,8 @@ namespace W3Launcher
             // away.
             Loaded += (sender, e) => MoveFocus( new TraversalRequest( FocusNavigationDirection.Next ) );
 
-            // Subscribes to a static window event. A gamepad Cancel press saves pending changes
-            // the same way the Back button does.
-            MainWindow.GameButtonCommandExecuted += delegate(GamepadButton.GamepadButtonInput input)
+            // A gamepad Cancel press saves pending changes the same way the Back button does.
+            MainWindow.GameButtonCommandHandler onGameButtonCommand = delegate(GamepadButton.GamepadButtonInput input)
             {
                 if ( input == GamepadButton.GamepadButtonInput.Button_Cancel )
                 {
@@ -73,11 +72,17 @@ namespace W3Launcher
 
             // Back navigation through the frame also saves, so leaving by the frame's own back
             // still keeps changes.
-            MainWindow.Instance.Frame.NavigationService.Navigating += (sender, e) =>
+            var navigation = MainWindow.Instance.Frame.NavigationService;
+            NavigatingCancelEventHandler onNavigating = (sender, e) =>
             {
                 if ( e.NavigationMode == NavigationMode.Back )
                     OnNavigateBack();
             };
+
+            // Both are attached only while the page is shown, so a page that was left or whose
+            // window was closed neither saves again nor is kept alive by the static event.
+            Loaded += (sender, e) => { MainWindow.GameButtonCommandExecuted += onGameButtonCommand; navigation.Navigating += onNavigating; };
+            Unloaded += (sender, e) => { MainWindow.GameButtonCommandExecuted -= onGameButtonCommand; navigation.Navigating -= onNavigating; };
         }
 
         /// <summary>

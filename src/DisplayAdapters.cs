@@ -33,9 +33,7 @@ namespace W3Launcher
 		{
 			Factory factory = new Factory1();
 
-			// One less than the reported adapter count is used, so the last adapter is never
-			// listed and its outputs are not counted.
-			Int32 AdapterCount = factory.GetAdapterCount() - 1;
+			Int32 AdapterCount = factory.GetAdapterCount();
 			GPUNames = new string [ AdapterCount ];
 			GPUDisplayNames = new string [ AdapterCount ];
 
@@ -44,9 +42,13 @@ namespace W3Launcher
 
 			for ( int j = 0; j < AdapterCount; j++ )
 			{
-				Adapter adapter = factory.GetAdapter( j );
+				using Adapter adapter = factory.GetAdapter( j );
 				var name = adapter.Description.Description;
-				totalCount += adapter.Outputs.Length;
+				// Each read of Outputs makes new COM objects, which are released here.
+				Output [] outputs = adapter.Outputs;
+				totalCount += outputs.Length;
+				foreach ( Output output in outputs )
+					output.Dispose();
 
 				// The software renderer is left out of the GPU lists, so trailing slots of
 				// GPUNames can stay null.
@@ -67,13 +69,15 @@ namespace W3Launcher
 
 			for ( int j = 0; j < AdapterCount; j++ )
 			{
-				Adapter adapter = factory.GetAdapter( j );
-				for ( int i = 0; i < adapter.Outputs.Length; i++ )
+				using Adapter adapter = factory.GetAdapter( j );
+				Output [] outputs = adapter.Outputs;
+				for ( int i = 0; i < outputs.Length; i++ )
 				{
 					// Screens are numbered from 1 across all adapters in enumeration order, each
 					// paired by index with its left desktop edge.
 					DisplayNames [ ind ] = ( ind + 1 ).ToString();
-					DisplayLeftMost [ ind ] = adapter.Outputs [ i ].Description.DesktopBounds.Left;
+					DisplayLeftMost [ ind ] = outputs [ i ].Description.DesktopBounds.Left;
+					outputs [ i ].Dispose();
 					++ind;
 				}
 			}

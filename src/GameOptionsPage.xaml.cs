@@ -56,7 +56,7 @@ namespace W3Launcher
             Loaded += (sender, e) => MoveFocus( new TraversalRequest( FocusNavigationDirection.Next ) );
 
             // A gamepad Cancel press saves the same way the Back button does.
-            MainWindow.GameButtonCommandExecuted += delegate(GamepadButton.GamepadButtonInput input)
+            MainWindow.GameButtonCommandHandler onGameButtonCommand = delegate(GamepadButton.GamepadButtonInput input)
             {
                 if ( input == GamepadButton.GamepadButtonInput.Button_Cancel )
                 {
@@ -65,11 +65,17 @@ namespace W3Launcher
             };
 
             // Back navigation through the frame also saves and applies the language.
-            MainWindow.Instance.Frame.NavigationService.Navigating += (sender, e) =>
+            var navigation = MainWindow.Instance.Frame.NavigationService;
+            NavigatingCancelEventHandler onNavigating = (sender, e) =>
             {
                 if ( e.NavigationMode == NavigationMode.Back )
                     OnNavigateBack();
             };
+
+            // Both are attached only while the page is shown, so a page that was left or whose
+            // window was closed neither saves again nor is kept alive by the static event.
+            Loaded += (sender, e) => { MainWindow.GameButtonCommandExecuted += onGameButtonCommand; navigation.Navigating += onNavigating; };
+            Unloaded += (sender, e) => { MainWindow.GameButtonCommandExecuted -= onGameButtonCommand; navigation.Navigating -= onNavigating; };
         }
 
         /// <summary>
@@ -230,6 +236,11 @@ namespace W3Launcher
             if (AreOptionsChanged)
             {
                 SettingsProfileFile.Instance.Save();
+
+                // A reset leaves no language stored (-1); the launcher keeps its own language
+                // until the next start picks one.
+                if (SettingsProfileFile.GameSettings.Language == -1)
+                    return;
 
                 // The launcher language follows the game language index through the same
                 // SteamLanguages cast.

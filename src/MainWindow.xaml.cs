@@ -109,6 +109,9 @@ namespace W3Launcher
 			// UI thread.
 			timer.Interval = new TimeSpan(0, 0, 0, 0, 50);
 			timer.Start();
+			// A closed window, such as one replaced after a language change, stops polling, so
+			// the pad's keys are not sent twice.
+			Closed += (sender, e) => timer.Stop();
 		}
 
 		private void Timer_Tick(object sender, EventArgs e)

@@ -20,12 +20,13 @@ namespace W3Launcher
 		}
 
 		/// <summary>
-		/// The finalizer saves again, so the file is written whenever this object is collected,
-		/// including after Reset replaces Instance.
+		/// The finalizer saves only while this object is still Instance, so an object that Reset
+		/// replaced, or any other one, never writes its stale values over the file.
 		/// </summary>
 		~MiscLauncherFile()
 		{
-			SaveLauncherFile();
+			if ( ReferenceEquals( Instance, this ) )
+				SaveLauncherFile();
 		}
 
 		public static void Reset()

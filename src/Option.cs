@@ -101,9 +101,9 @@ namespace W3Launcher
 		{
 			var names = Enum.GetNames(initialEnum.GetType());
 			var option = CreateFromList(name, names);
-			// For int-based enums GetHashCode returns the numeric value, which equals the index in
-			// GetNames only when values run 0, 1, 2 with no gaps.
-			option.CurrentIndex = initialEnum.GetHashCode();
+			// GetValues lists the values in the same order as GetNames, so the value's position
+			// there is its name's index, whatever the numbers or the underlying type.
+			option.CurrentIndex = Array.IndexOf(Enum.GetValues(initialEnum.GetType()), initialEnum);
 			return option;
 		}
 

@@ -49,7 +49,7 @@ namespace W3Launcher
                 MoveFocus(new TraversalRequest(FocusNavigationDirection.Next));
             };
 
-            MainWindow.GameButtonCommandExecuted += (input) =>
+            MainWindow.GameButtonCommandHandler onGameButtonCommand = (input) =>
             {
                 if (input == GamepadButton.GamepadButtonInput.Button_Cancel)
                 {
@@ -57,13 +57,19 @@ namespace W3Launcher
                 }
             };
 
-            MainWindow.Instance.Frame.NavigationService.Navigating += (sender, e) =>
+            var navigation = MainWindow.Instance.Frame.NavigationService;
+            NavigatingCancelEventHandler onNavigating = (sender, e) =>
             {
                 if (e.NavigationMode == NavigationMode.Back)
                 {
                     OnNavigateBack();
                 }
             };
+
+            // Both are attached only while the page is shown, so a page that was left or whose
+            // window was closed neither saves again nor is kept alive by the static event.
+            Loaded += (sender, e) => { MainWindow.GameButtonCommandExecuted += onGameButtonCommand; navigation.Navigating += onNavigating; };
+            Unloaded += (sender, e) => { MainWindow.GameButtonCommandExecuted -= onGameButtonCommand; navigation.Navigating -= onNavigating; };
         }
 
         /// <summary>
@@ -191,9 +197,10 @@ namespace W3Launcher
             resolutionStrings.Insert(0, Properties.Resources.Automatic);
 
             var currentRes = new Monitors.Resolution { X = SettingsProfileFile.WindowSettings.ResolutionX, Y = SettingsProfileFile.WindowSettings.ResolutionY };
-            // A saved size that is not listed, such as one below the minimum, selects Automatic.
+            // A saved size that is not listed, such as one below the minimum, selects Automatic, as
+            // does a profile set to autodetect.
             int currentIndex = resolutions.IndexOf(currentRes);
-            if (currentIndex == -1)
+            if (currentIndex == -1 || SettingsProfileFile.WindowSettings.AutodetectResolution)
             {
                 currentIndex = 0;
             }
