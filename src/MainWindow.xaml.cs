@@ -193,8 +193,8 @@ namespace W3Launcher
 
 			// Right Ctrl held means the key came through MimicKeyDown/MimicKeyUp, so the input is
 			// recorded as ModifiedKeyboard instead of Keyboard.
-			bool IsLeftShiftPressed = Keyboard.IsKeyDown(Key.RightCtrl);
-			LauncherSettings.Instance.LastInputType = IsLeftShiftPressed ? InputType.ModifiedKeyboard : InputType.Keyboard;
+			bool isRightCtrlPressed = Keyboard.IsKeyDown(Key.RightCtrl);
+			LauncherSettings.Instance.LastInputType = isRightCtrlPressed ? InputType.ModifiedKeyboard : InputType.Keyboard;
 		}
 
 		private void Window_KeyUp(object sender, KeyEventArgs e)
@@ -202,8 +202,8 @@ namespace W3Launcher
 			if (e.Key == Key.RightCtrl)
 				return;
 
-			bool IsLeftShiftPressed = Keyboard.IsKeyDown(Key.RightCtrl);
-			LauncherSettings.Instance.LastInputType = IsLeftShiftPressed ? InputType.ModifiedKeyboard : InputType.Keyboard;
+			bool isRightCtrlPressed = Keyboard.IsKeyDown(Key.RightCtrl);
+			LauncherSettings.Instance.LastInputType = isRightCtrlPressed ? InputType.ModifiedKeyboard : InputType.Keyboard;
 		}
 
 		private void CommandBinding_Executed_Cancel(object sender, ExecutedRoutedEventArgs e)
