@@ -82,7 +82,7 @@ namespace W3Launcher
 			}
 		}
 
-		private void AssignBool( string [] tokens, int index, ref bool someBoolAssignemnt )
+		private void AssignBool( string [] tokens, int index, ref bool boolField )
 		{
 			if ( index >= 0 && index < tokens.Length )
 			{
@@ -90,19 +90,19 @@ namespace W3Launcher
 				int intValue = 0;
 				if ( Int32.TryParse( s, out intValue ) )
 				{
-					someBoolAssignemnt = ( intValue != 0 ) ? true : false;
+					boolField = ( intValue != 0 ) ? true : false;
 				}
 			}
 		}
 
-		private void AssignInteger( string [] tokens, int index, ref int someIntegerAssignment )
+		private void AssignInteger( string [] tokens, int index, ref int intField )
 		{
 			if ( index >= 0 && index < tokens.Length )
 			{
 				string s = tokens [ index ];
 				// TryParse sets the field to 0 when the token is not a number, unlike AssignBool,
 				// which keeps the old value.
-				int.TryParse( s, out someIntegerAssignment );
+				int.TryParse( s, out intField );
 			}
 		}
 	}
