@@ -39,7 +39,7 @@ namespace W3Launcher
         /// <summary>
         /// Plays after each value step.
         /// </summary>
-        private readonly SoundEffect SfxSwoosh = new SoundEffect( 4, "page.wav", 1f );
+        private readonly SoundEffect SfxSwoosh = new SoundEffect( SoundPlayer.Type.SFX, "page.wav", 1f );
 
         #endregion
 

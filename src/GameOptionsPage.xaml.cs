@@ -36,7 +36,7 @@ namespace W3Launcher
 
         #region Private Variables
 
-        private readonly SoundEffect SfxSwoosh = new SoundEffect( 4, "page.wav", 1f );
+        private readonly SoundEffect SfxSwoosh = new SoundEffect( SoundPlayer.Type.SFX, "page.wav", 1f );
 
         #endregion
 

@@ -32,10 +32,10 @@ namespace W3Launcher
 		public static RoutedCommand ButtonCommand_Start = new RoutedCommand();
 
 		/// <summary>
-		/// The first argument differs between the two effects (4 and 16) and the last is a
-		/// volume-like scale, so click plays at an eighth of swoosh's level.
+		/// The first argument differs between the two effects (SoundPlayer.Type.SFX and 16) and
+		/// the last is a volume-like scale, so click plays at an eighth of swoosh's level.
 		/// </summary>
-		private SoundEffect SfxSwoosh = new SoundEffect(4, "page.wav", 1.0f);
+		private SoundEffect SfxSwoosh = new SoundEffect(SoundPlayer.Type.SFX, "page.wav", 1.0f);
 		private SoundEffect SfxClick = new SoundEffect(16, "click.wav", 0.125f);
 		/// <summary>
 		/// Starts at 1 so the focus change on first show makes no click sound.

@@ -15,7 +15,7 @@ namespace W3Launcher
         public static bool AreOptionsChanged { get; private set; }
         static int GlobalQualityCustomIndex;
     
-        private SoundEffect SfxSwoosh = new SoundEffect(4, "page.wav", 1.0f);
+        private SoundEffect SfxSwoosh = new SoundEffect(SoundPlayer.Type.SFX, "page.wav", 1.0f);
 
         public OptionsPage()
         {
