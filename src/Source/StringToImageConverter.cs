@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Windows.Data;
 using System.Windows.Media.Imaging;
 using System.Windows;
@@ -18,7 +17,6 @@ namespace W3Launcher.Source
             {
                 throw new InvalidOperationException("The value must be a string");
             }
-            var p = Path.GetFullPath((string)parameter);
             return new BitmapImage(new Uri((string)parameter, UriKind.Relative));
         }
 
