@@ -20,9 +20,8 @@ namespace W3Launcher
 			// the machine total when the query returns one row.
 			using (var searcher = new ManagementObjectSearcher("select TotalPhysicalMemory from Win32_ComputerSystem"))
 			{
-				foreach (var o in searcher.Get())
+				foreach (ManagementObject m in searcher.Get())
 				{
-					var m = (ManagementObject)o;
 					RAM += (UInt64)m["TotalPhysicalMemory"];
 				}
 			}
@@ -32,9 +31,8 @@ namespace W3Launcher
 			{
 				// Only the first Win32_Processor row is read; on a multi-socket machine CPU
 				// describes one package, and CPU stays null if no row comes back.
-				foreach (var o in searcher.Get())
+				foreach (ManagementObject m in searcher.Get())
 				{
-					var m = (ManagementObject)o;
 					CPU = new CPUInfo();
 					CPU.Name = (String)m["Name"];
 					CPU.ClockSpeed = (UInt32)m["MaxClockSpeed"];
